@@ -1,0 +1,66 @@
+using GooglePlayGames;
+using UnityEngine;
+
+public class SocialManager : MonoBehaviour
+{
+	public static string scoreLeaderboard = "YOUR_LEADERBOARD_ID";
+	
+	private void Start()
+	{
+		// Activation comes first, so Social calls below go through Play Games.
+		PlayGamesPlatform.Activate();
+		
+		GoogleSignIn();
+	}
+	
+	private void GoogleSignIn()
+	{
+		Social.localUser.Authenticate(success =>
+		{
+			if (success)
+			{
+				// This flag persists across launches and is only ever set here.
+				PlayerPrefs.SetString("SignedIn", "true");
+			}
+		});
+	}
+
+	public void ShowLeaderboard()
+	{
+		if (PlayerPrefs.GetString("SignedIn") == "true")
+		{
+			PlayGamesPlatform.Instance.ShowLeaderboardUI(scoreLeaderboard);
+		}
+		else
+		{
+			// The UI opens only after a successful sign-in, and a failed one does nothing.
+			Social.localUser.Authenticate(success =>
+			{
+				if (success)
+				{
+					PlayerPrefs.SetString("SignedIn", "true");
+					PlayGamesPlatform.Instance.ShowLeaderboardUI(scoreLeaderboard);
+				}
+			});
+		}
+	}
+
+	public void ShowAchievements()
+	{
+		if (PlayerPrefs.GetString("SignedIn") == "true")
+		{
+			Social.ShowAchievementsUI();
+		}
+		else
+		{
+			Social.localUser.Authenticate(success =>
+			{
+				if (success)
+				{
+					PlayerPrefs.SetString("SignedIn", "true");
+					Social.ShowAchievementsUI();
+				}
+			});
+		}
+	}
+}

@@ -23,11 +23,11 @@ public class ShootManager : MonoBehaviour
 
 	private Quaternion callibrationQuaternion;
 
-	public static string ducks100 = "YOUR_ACHIEVEMENT_ID_DUCKS_100";
-	public static string targets100 = "YOUR_ACHIEVEMENT_ID_TARGETS_100";
-	public static string ducks500 = "YOUR_ACHIEVEMENT_ID_DUCKS_500";
-	public static string targets500 = "YOUR_ACHIEVEMENT_ID_TARGETS_500";
-	public static string ducksNtargets5000 = "YOUR_ACHIEVEMENT_ID_DUCKS_AND_TARGETS_5000";
+	public static string ducks100 = ShootnHuntClass.achievement_hunt_100_ducks;
+	public static string targets100 = ShootnHuntClass.achievement_shoot_100_targets;
+	public static string ducks500 = ShootnHuntClass.achievement_hunt_500_ducks;
+	public static string targets500 = ShootnHuntClass.achievement_shoot_500_targets;
+	public static string ducksNtargets5000 = ShootnHuntClass.achievement_shoot_a_total_of_5000_targets_n_ducks;
 	
 	private void Start()
 	{

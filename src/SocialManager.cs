@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class SocialManager : MonoBehaviour
 {
-	public static string scoreLeaderboard = "YOUR_LEADERBOARD_ID";
+	public static string scoreLeaderboard = ShootnHuntClass.leaderboard_score;
 	
 	private void Start()
 	{

@@ -11,7 +11,7 @@ using static ShootnHuntClass;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test plays the scene that example/ builds, through its typed commands.
-public class GameTests
+public class GameTests : IDisposable
 {
 	StringWriter output = new StringWriter();
 	string prefs = Path.GetTempFileName();
@@ -23,6 +23,8 @@ public class GameTests
 		PlayGamesPlatform.refuseSignIn = false;
 		Launch();
 	}
+
+	public void Dispose() => File.Delete(prefs);
 
 	// A fresh launch, with statics as a new process has them and this test's own PlayerPrefs file.
 	void Launch()

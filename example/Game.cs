@@ -72,7 +72,7 @@ public static class Game
 
 	static T UI<T>(string name) where T : Component, new() => new GameObject(name).AddComponent<T>();
 
-	// A duck or target flies at z = 1, in front of the crosshair's ray; child 0 is drawn beneath it.
+	// A duck or target flies at z = 1, in front of the crosshair's ray, on layer 8 of its mask; child 0 is drawn beneath it.
 	static GameObject Prefab(string name, float size, bool target)
 	{
 		var prefab = new GameObject(name) { isPrefab = true };
@@ -80,6 +80,7 @@ public static class Game
 		if (target)
 		{
 			prefab.tag = "Target";
+			prefab.layer = 8;
 			prefab.AddComponent<MoveTarget>();
 			prefab.AddComponent<Collider>();
 			UI<SpriteRenderer>(name + " Back").transform.SetParent(prefab.transform);

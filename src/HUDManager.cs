@@ -178,6 +178,7 @@ public class HUDmanager : MonoBehaviour
         levelManager.elapsedTime = 0;
         levelManager.StartSpawn();
         scoreText.color = Color.white;
+        timeText.color = Color.white;
         shootManager.CallibrateAccellerometer();
         interstAdManager.ReloadInterst();
     }

@@ -84,7 +84,7 @@ public class ShootManager : MonoBehaviour
 
 		Debug.DrawRay(transform.position, Vector3.forward, Color.green);
 		
-		if(Physics.Raycast(transform.position, Vector3.forward, out hit, layerMask))
+		if(Physics.Raycast(transform.position, Vector3.forward, out hit, Mathf.Infinity, layerMask))
 		{
 			// Ducks and targets share this tag, and their names tell them apart below.
 			if(hit.transform.CompareTag("Target"))

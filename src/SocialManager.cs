@@ -27,7 +27,7 @@ public class SocialManager : MonoBehaviour
 
 	public void ShowLeaderboard()
 	{
-		if (PlayerPrefs.GetString("SignedIn") == "true")
+		if (Social.localUser.authenticated)
 		{
 			PlayGamesPlatform.Instance.ShowLeaderboardUI(scoreLeaderboard);
 		}
@@ -47,7 +47,7 @@ public class SocialManager : MonoBehaviour
 
 	public void ShowAchievements()
 	{
-		if (PlayerPrefs.GetString("SignedIn") == "true")
+		if (Social.localUser.authenticated)
 		{
 			Social.ShowAchievementsUI();
 		}

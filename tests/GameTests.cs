@@ -148,6 +148,10 @@ public class GameTests : IDisposable
 		Assert.Contains("sound: gunshot", Do("tap"));
 		Assert.Equal("0", hud.hitsText.text);
 		var duck = Aim("Duck");
+		// A collider on another layer, between the crosshair and the duck, is outside the ray's mask.
+		var cloud = new GameObject("Cloud").AddComponent<Collider>();
+		cloud.size = new Vector3(20, 20, 0.1f);
+		cloud.transform.position = new Vector3(0, 0, 0.5f);
 		int time = int.Parse(hud.timeText.text);
 		Assert.Contains("sound: gunshot", Do("tap"));
 		Assert.Equal(("1", "" + (time + 1)), (hud.hitsText.text, hud.timeText.text));
@@ -252,7 +256,6 @@ public class GameTests : IDisposable
 	public void LeaderboardOpensWhenSignedInAndNotAfterARefusedSignIn()
 	{
 		Assert.Contains($"leaderboard {leaderboard_score}: no score", Do("leaderboard"));
-		File.Delete(prefs);
 		PlayGamesPlatform.refuseSignIn = true;
 		Launch();
 		Assert.StartsWith("Play Games: sign-in failed\ntime", Do("leaderboard"));
@@ -262,9 +265,10 @@ public class GameTests : IDisposable
 	public void AchievementsOpenWhenSignedInOrAfterSigningIn()
 	{
 		Assert.Contains("achievements: none", Do("achievements"));
-		File.Delete(prefs);
 		PlayGamesPlatform.refuseSignIn = true;
 		Launch();
+		Assert.StartsWith("Play Games: sign-in failed\ntime", Do("achievements"));
+		File.Delete(prefs);
 		PlayGamesPlatform.refuseSignIn = false;
 		Assert.StartsWith("Play Games: signed in\nachievements: none", Do("achievements"));
 		Assert.Equal("true", PlayerPrefs.GetString("SignedIn"));

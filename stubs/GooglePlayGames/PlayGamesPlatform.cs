@@ -8,10 +8,13 @@ namespace GooglePlayGames
 {
 	public class PlayGamesLocalUser : ILocalUser
 	{
+		public bool authenticated { get; private set; }
+
 		public void Authenticate(Action<bool> callback)
 		{
 			Console.WriteLine(PlayGamesPlatform.refuseSignIn ? "Play Games: sign-in failed" : "Play Games: signed in");
-			callback(!PlayGamesPlatform.refuseSignIn);
+			authenticated = !PlayGamesPlatform.refuseSignIn;
+			callback(authenticated);
 		}
 	}
 

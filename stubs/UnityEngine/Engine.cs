@@ -94,6 +94,7 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		public string tag = "Untagged";
+		public int layer;
 		public Transform transform;
 		public bool activeSelf = true;
 		// A prefab stays out of the loop; Instantiate puts its clones in.
@@ -123,7 +124,7 @@ namespace UnityEngine
 
 		internal GameObject Clone(Transform parent)
 		{
-			var clone = new GameObject(name) { tag = tag, activeSelf = activeSelf };
+			var clone = new GameObject(name) { tag = tag, layer = layer, activeSelf = activeSelf };
 			clone.transform.parent = parent;
 			clone.transform.position = transform.position;
 			foreach (var c in components) clone.components.Add(c.Copy(clone));

@@ -84,11 +84,11 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		// The nearest enabled box that the ray enters within maxDistance; one it starts inside is missed.
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+		// The nearest enabled box on the mask's layers that the ray enters within maxDistance; one it starts inside is missed.
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask = ~0)
 		{
 			hitInfo = default;
-			foreach (var c in Engine.Live<Collider>().Where(c => c.enabled))
+			foreach (var c in Engine.Live<Collider>().Where(c => c.enabled && (layerMask & 1 << c.gameObject.layer) != 0))
 			{
 				float enter = float.NegativeInfinity, exit = maxDistance;
 				for (int i = 0; i < 3; i++)
@@ -194,6 +194,7 @@ namespace UnityEngine.SocialPlatforms
 {
 	public interface ILocalUser
 	{
+		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
 	}
 

@@ -115,7 +115,7 @@ public class LevelManager : MonoBehaviour
 		
 		if(spawnOption < 3)
 		{
-			GameObject spawnedTarget = Instantiate(target, targetSpawnPoint.position, Quaternion.identity) as GameObject;
+			GameObject spawnedTarget = Instantiate(target, targetSpawnPoint.position, Quaternion.identity);
 			spawnedTarget.transform.SetParent(targetsParent);
 			spawnedTarget.name = targetCloneName;
 			spawnedTarget.GetComponent<MoveTarget>().speed = currentSpeed;
@@ -129,7 +129,7 @@ public class LevelManager : MonoBehaviour
 		}
 		else
 		{
-			GameObject spawnedDuck = Instantiate(duck, duckSpawnPoint.position, Quaternion.identity) as GameObject;
+			GameObject spawnedDuck = Instantiate(duck, duckSpawnPoint.position, Quaternion.identity);
 			spawnedDuck.transform.SetParent(targetsParent);
 			spawnedDuck.name = duckCloneName;
 			spawnedDuck.GetComponent<MoveTarget>().speed = currentSpeed;

@@ -89,7 +89,7 @@ public class ShootManager : MonoBehaviour
 			// Ducks and targets share this tag, and their names tell them apart below.
 			if(hit.transform.CompareTag("Target"))
 			{
-				GameObject impact = Instantiate(impactPrefab, hit.point, Quaternion.identity) as GameObject;
+				GameObject impact = Instantiate(impactPrefab, hit.point, Quaternion.identity);
 				impact.transform.parent = hit.transform;
 				
 				SpriteRenderer impactSprite = impact.GetComponent<SpriteRenderer>();
@@ -145,7 +145,6 @@ public class ShootManager : MonoBehaviour
 
 	private Vector3 FixAccelleration(Vector3 acceleration)
 	{
-		Vector3 fixedAcceleration = callibrationQuaternion * acceleration;
-		return fixedAcceleration;
+		return callibrationQuaternion * acceleration;
 	}
 }

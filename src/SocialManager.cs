@@ -19,7 +19,7 @@ public class SocialManager : MonoBehaviour
 		{
 			if (success)
 			{
-				// This flag persists across launches and is only ever set here.
+				// This flag persists across launches.
 				PlayerPrefs.SetString("SignedIn", "true");
 			}
 		});

@@ -85,7 +85,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		// The nearest enabled box on the mask's layers that the ray enters within maxDistance; one it starts inside is missed.
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask = ~0)
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
 			hitInfo = default;
 			foreach (var c in Engine.Live<Collider>().Where(c => c.enabled && (layerMask & 1 << c.gameObject.layer) != 0))
